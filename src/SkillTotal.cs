@@ -127,10 +127,10 @@ public class SkillTotal {
 		return (long)(damage* (1-playerdamagelow * 0.01f));
 	}
 	/// <summary>
-	/// Player revival is a percentage roll. Hero revival is fixed by equipment.
+	/// Soldier revival is a percentage roll. Hero revival is fixed by equipment.
 	/// </summary>
 	public bool isRelive(PlayerType type,int roleid){
-		if (type == PlayerType.Player) {
+		if (type == PlayerType.Soldier) {
 			return Random.Range(0,100)<relive;
 		}
 		return reliveherolist.Contains(roleid);
