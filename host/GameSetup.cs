@@ -191,7 +191,8 @@ public static class GameSetup {
 	// A soldier, hero or tree man: collider bottom at the origin, child(0) the Spine body.
 	static GameObject Unit (string name, float w, float h, string extra) {
 		GameObject p = Box (name, null, 0, 0, w, h, false, "Player");
-		p.AddComponent<Rigidbody2D> ();
+		// No gravity while standing, as Player leaves a unit after landing; units spawn right on the ground.
+		p.AddComponent<Rigidbody2D> ().gravityScale = 0;
 		p.AddComponent<Player> ();
 		GameObject body = Obj ("body", p.transform, 0, 0);
 		body.AddComponent<SkeletonAnimation> ();
