@@ -54,6 +54,21 @@ public static class HostRun {
 		}
 	}
 
+	// A save made by a first short run, then changed by the given SQL.
+	public static string Seeded (params string[] sql) {
+		string dir = NewSaveDir ();
+		Run (dir, "enter\n");
+		foreach (string s in sql) {
+			Save (dir, s);
+		}
+		return dir;
+	}
+
+	// The host's screen prints, in order.
+	public static string[] Screens (string output) {
+		return output.Split ("== screen ==") [1..];
+	}
+
 	// One value from the save the host wrote.
 	public static string Save (string saveDir, string sql) {
 		SQLiteDB db = new SQLiteDB ();

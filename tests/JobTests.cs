@@ -5,21 +5,8 @@ using Xunit;
 // One short test a job through the host program (the README's start command): jobs 1, 4, 5, 6, 7,
 // 10, 11, 12 and the music and effect sounds of job 15. Saves are made by a first short run, then seeded.
 public class JobTests {
-	static string[] Screens (string output) {
-		return output.Split ("== screen ==") [1..];
-	}
-
 	static int Count (string text, string part) {
 		return Regex.Matches (text, Regex.Escape (part)).Count;
-	}
-
-	static string Seeded (params string[] sql) {
-		string dir = HostRun.NewSaveDir ();
-		HostRun.Run (dir, "enter\n");
-		foreach (string s in sql) {
-			HostRun.Save (dir, s);
-		}
-		return dir;
 	}
 
 	[Fact]
@@ -56,14 +43,14 @@ public class JobTests {
 	// Jobs 7, 6, 5, 11 and 12 in one run at floor 10 with today's coins at the cap (no drops).
 	[Fact]
 	public void ListsBuyAndUpgradeThenLeaderboardAndStatsShowTheResult () {
-		string dir = Seeded ("UPDATE Account SET NickName='勇者', Guide=1, TowerNum=10, Coin=240, Diamond=130, TodayCoin=800, KillMonster=7",
+		string dir = HostRun.Seeded ("UPDATE Account SET NickName='勇者', Guide=1, TowerNum=10, Coin=240, Diamond=130, TodayCoin=800, KillMonster=7",
 			"UPDATE HeroSave SET Unlock=1 WHERE ID<=2");
 		string output = HostRun.Run (dir, "enter\nwait 1\n"
 			+ "right\nright\nenter\nenter\ndown\ndown\ndown\nenter\nscreen\nescape\n" // equipment 1 (coins), 7 (diamonds)
 			+ "left\nenter\nenter\nenter\nenter\nenter\nenter\nenter\ndown\nenter\nscreen\nescape\nescape\n" // hero 1 to level 5, hero 2 short
 			+ "left\nenter\nenter\nleft\nenter\nenter\nenter\nright\nenter\nscreen\nescape\nescape\n" // soldier 2 bought, 1 to level 3, 2 short
 			+ "right\nright\nright\nright\nenter\nscreen\nescape\nright\nenter\nscreen\nescape\n");
-		string[] s = Screens (output);
+		string[] s = HostRun.Screens (output);
 		Assert.Equal (5, s.Length);
 
 		Assert.Contains ("status: tower 10, coins 140, diamonds 100,", s [0]);
@@ -102,9 +89,9 @@ public class JobTests {
 	// the other branch opens the tree-man popup instead.
 	[Fact]
 	public void HeroOfferComesAfter60SecondsPastFloor50 () {
-		string dir = Seeded ("UPDATE Account SET NickName='勇者', Guide=1, TowerNum=60, Diamond=30", "UPDATE HeroSave SET Lv=1 WHERE ID=1");
+		string dir = HostRun.Seeded ("UPDATE Account SET NickName='勇者', Guide=1, TowerNum=60, Diamond=30", "UPDATE HeroSave SET Lv=1 WHERE ID=1");
 		string output = HostRun.Run (dir, "enter\nwait 57\nscreen\nwait 6\nscreen\nenter\nscreen\n");
-		string[] s = Screens (output);
+		string[] s = HostRun.Screens (output);
 		Assert.Contains ("[sound] battle02", output);
 		Assert.DoesNotContain ("[sound] battle01", output);
 		Assert.DoesNotContain ("UI/SendHeroUI", s [0]);

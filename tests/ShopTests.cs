@@ -130,18 +130,8 @@ public class ShopTests {
 	// The channel is set at start, so a fresh host run on miTV with pending orders already in the save.
 	[Fact]
 	public void NotVerifiedOrdersCountUpAndStopAfterThree () {
-		string dir = HostRun.NewSaveDir ();
-		Directory.CreateDirectory (Path.Combine (dir, "tower"));
-		File.Copy (Path.Combine (System.AppContext.BaseDirectory, "StreamingAssets", "savedata.db"), Path.Combine (dir, "tower", "savedata.db"));
-		SQLiteDB db = new SQLiteDB ();
-		db.Open (Path.Combine (dir, "tower", "savedata.db"));
-		foreach (string sql in new string[] { "UPDATE Account SET NickName='勇者', Guide=1",
-			"INSERT INTO PayStrList VALUES ('ordA','001',0), ('ordB','004',2), ('ordC','002',3)" }) {
-			SQLiteQuery q = new SQLiteQuery (db, sql);
-			q.Step ();
-			q.Release ();
-		}
-		db.Close ();
+		string dir = HostRun.Seeded ("UPDATE Account SET NickName='勇者', Guide=1",
+			"INSERT INTO PayStrList VALUES ('ordA','001',0), ('ordB','004',2), ('ordC','002',3)");
 
 		// Start screen, the shop, then the order re-check button twice.
 		string output = HostRun.Run (dir, "screen\nenter\nwait 1\nright\nright\nright\nenter\nscreen\ndown\ndown\nright\nenter\nenter\n", "miTV");

@@ -23,12 +23,6 @@ public class UiTests {
 		Engine.Frame ();
 	}
 
-	// The host's screen prints, in order.
-	static string[] Screens (string output) {
-		string[] parts = output.Split ("== screen ==");
-		return parts [1..];
-	}
-
 	// A popup of our own: x*y slots filled row by row with buttons named as given (null: empty slot); a click is recorded.
 	ControlUITV Grid (int x, int y, params string[] names) {
 		ControlUITV tv = new GameObject ("uitest").AddComponent<ControlUITV> ();
@@ -60,7 +54,7 @@ public class UiTests {
 		string output = HostRun.Run (dir, "enter\nwait 1\ndown\ndown\nenter\nscreen\n" +
 			"up\nup\ntype  管理员\ndown\ndown\nenter\nscreen\n" +
 			"up\nenter\nscreen\ndown\nenter\nscreen\nenter\nscreen\n");
-		string[] s = Screens (output);
+		string[] s = HostRun.Screens (output);
 		Assert.Equal (5, s.Length);
 		Assert.Contains ("notice01(Clone)/Text: 名字不能为空", s [0]);
 		Assert.Contains ("> UI/NamePanel/1/OkBtn [focus]", s [0]);
@@ -81,14 +75,12 @@ public class UiTests {
 
 	[Fact]
 	public void Guide02WaitsForTheMainPageUnlocksHero1OnceAndOpensTheHeroListOnHim () {
-		string dir = HostRun.NewSaveDir ();
-		HostRun.Run (dir, "enter\n");
-		HostRun.Save (dir, "UPDATE Account SET TowerNum=48, Guide=1, NickName='勇者'");
+		string dir = HostRun.Seeded ("UPDATE Account SET TowerNum=48, Guide=1, NickName='勇者'");
 		// Past floor 48 the 2 s poll asks for guide 02 after 60 s of play: first while the soldier list is
 		// open, then back on the main page; its OK opens the hero list; back on the main page it stays shut.
 		string output = HostRun.Run (dir, "enter\nwait 55\nenter\nwait 10\nscreen\nescape\nwait 3\nscreen\n" +
 			"enter\nscreen\nescape\nwait 5\nscreen\n");
-		string[] s = Screens (output);
+		string[] s = HostRun.Screens (output);
 		Assert.Equal (4, s.Length);
 		Assert.Contains ("UI/BuyPlayer01/title", s [0]);
 		Assert.DoesNotContain ("UI/guide02", s [0]);
