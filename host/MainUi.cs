@@ -164,7 +164,7 @@ public static class MainUi
 		Pic("di", card.transform);
 		Pic("namedi", card.transform);
 		Label("des", card.transform, "");
-		Label("target", card.transform, "");
+		Label("target", card.transform, "").gameObject.SetActive(false);
 		Label("have", card.transform, "已拥有").gameObject.SetActive(false);
 		CardButton(card.transform);
 		return card;

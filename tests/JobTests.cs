@@ -85,6 +85,18 @@ public class JobTests {
 		Assert.Equal (10, Count (output, "[sound] buysuccess"));
 	}
 
+	// Job 7's cards after a restart: only owned hero gear shows its hero's label, unowned hero gear
+	// its red tag, and a card reused for owned ordinary gear keeps no label of the gear it held first.
+	[Fact]
+	public void EquipmentCardsLabelOnlyOwnedHeroGear () {
+		string dir = HostRun.Seeded ("UPDATE Account SET NickName='勇者', Guide=1, TowerNum=10",
+			"INSERT INTO EquipSave VALUES(8,1)", "INSERT INTO EquipSave VALUES(10,1)");
+		string s = HostRun.Screens (HostRun.Run (dir, "enter\nwait 1\nright\nright\nenter\nscreen\n")) [0];
+		Assert.Equal (1, Count (s, "/target: "));
+		Assert.Matches (@"Name: 剑圣之刃\n[^\n]*/des: 剑圣攻击\+50%\n[^\n]*/target: \(剑圣专属\)\n", s);
+		Assert.Contains ("/des: 女武神生命+50%<color=#B50A14>(女武神专属)</color>\n", s);
+	}
+
 	// Job 10 past floor 50, and job 15's music of the water scenery. SendHeroUI.Refresh rolls 50%:
 	// the other branch opens the tree-man popup instead.
 	[Fact]
