@@ -589,8 +589,8 @@ public class GameManager {
 		if (towernum - savedata.account.lastairefresh >= 30) {
 			// Every 6 floors climbed gives the AI entries 5. A gap of 34 gives 34 / 6 * 5 = 25.
 			int value = (towernum - savedata.account.lastairefresh) / 6 * 5;
-			// In memory, all but the last 50 entries rise. With 50 or fewer entries, none do.
-			for (int i = 0; i < savedata.ranksaves.Count - 50; i++) {
+			// Every entry rises by the same value, in memory as in the save.
+			for (int i = 0; i < savedata.ranksaves.Count; i++) {
 				savedata.ranksaves [i].num += value;
 			}
 			db.Open (saveData);

@@ -204,13 +204,11 @@ public class GameManagerRuleTests {
 			gm.RefreshAI ();
 			Assert.Equal (nums, ranks.Select (r => r.num));
 			Assert.Equal (last + 1, gm.savedata.account.lastairefresh);
-			// 30 floors: 30 / 6 * 5 = 25 more for all but the last 50 in memory, for every row in the save;
+			// 30 floors: 30 / 6 * 5 = 25 more for every entry, in memory as in the save;
 			// the mark goes down to a multiple of 6.
 			gm.towernum = last + 31;
 			gm.RefreshAI ();
-			Assert.Equal (nums [0] + 25, ranks [0].num);
-			Assert.Equal (nums [ranks.Count - 51] + 25, ranks [ranks.Count - 51].num);
-			Assert.Equal (nums [ranks.Count - 50], ranks [ranks.Count - 50].num);
+			Assert.Equal (nums.Select (n => n + 25), ranks.Select (r => r.num));
 			Assert.Equal ((int.Parse (first) + 25).ToString (), Save ("SELECT Num AS v FROM Rank WHERE ID=1"));
 			int mark = gm.towernum - gm.towernum % 6;
 			Assert.Equal (mark, gm.savedata.account.lastairefresh);
