@@ -119,6 +119,8 @@ public class Player : MonoBehaviour
 		// Falling below y -50 unregisters and destroys the player.
 		if (transform.position.y<-50)
 		{
+			if (type==PlayerType.TREE)
+				GameManager.GetInstance().TreeManCount--;
 			GameManager.GetInstance().DeletePlayer(totalid,type);
 			Destroy(gameObject);
 		}
@@ -364,7 +366,12 @@ public class Player : MonoBehaviour
 				transform.localScale=new Vector3(targetdoor.runleft? -1:1,1,1);
 			}
 			else
+			{
+				if (type==PlayerType.TREE)
+					GameManager.GetInstance().TreeManCount--;
+				GameManager.GetInstance().DeletePlayer(totalid,type);
 				Destroy(gameObject);
+			}
 		}
 		else if (collider.CompareTag("Wall"))
 		{

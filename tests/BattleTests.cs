@@ -200,6 +200,33 @@ public class BattleTests : IDisposable {
 		}
 	}
 
+	// A door with no target takes a unit off the field: a soldier leaves the list, a tree man the count.
+	[Fact]
+	public void DoorWithoutTargetUnregistersTheUnit () {
+		int trees = gm.TreeManCount;
+		GameObject door = new GameObject ("door");
+		made.Add (door);
+		door.tag = "Door";
+		door.transform.position = new Vector3 (X0 + 2, Top, 0);
+		BoxCollider2D box = door.AddComponent<BoxCollider2D> ();
+		box.isTrigger = true;
+		box.size = new Vector2 (0.4f, 1.5f);
+		box.offset = new Vector2 (0, 0.75f);
+		door.AddComponent<Door> ();
+		Player s = NewSoldier (0);
+		Player tree = Spawn ("hero010", X0).GetComponent<Player> ();
+		try {
+			tree.Init (1, 0.5f, 3000000000);
+			Assert.True (RunUntil (() => s == null, 2));
+			Assert.DoesNotContain (s, gm.playerList.Values);
+			Assert.True (RunUntil (() => tree == null, 3));
+			Assert.Equal (trees, gm.TreeManCount);
+		} finally {
+			gm.treelist.Remove (tree);
+			gm.TreeManCount = trees;
+		}
+	}
+
 	// Building past five towers drops the two oldest; soldiers more than 4 left of the new first tower die;
 	// the camera target moves to the newest tower.
 	[Fact]
