@@ -186,7 +186,7 @@ public class SkillTotal {
 					relive+=(int)h.skillvalue;
 					break;
 				case Skill.PLAYERLOWDAMAGE:
-					playerdamagelow=(int)h.skillvalue;
+					playerdamagelow+=(int)h.skillvalue;
 					break;
 				case Skill.PLAYERATTANDHPUP:
 					playerattup+=(int)h.skillvalue;
@@ -209,7 +209,7 @@ public class SkillTotal {
 					bool isHave=GameManager.GetInstance ().GetHeroSave(h.targetHero).lv>0;
 					switch (h.skill) {
 					case Skill.SUPERBORN:
-						herosuperbornDic.Add(h.targetHero,(int)h.value);
+						herosuperbornDic.Add(h.targetHero,h.value);
 						break;
 					case Skill.ALLATTANDHPUP:
 						if(isHave){
