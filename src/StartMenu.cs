@@ -40,6 +40,9 @@ public class StartMenu : MonoBehaviour
 			AndroidJavaClass jc2 = new AndroidJavaClass("com.daldemex.tower.Storage");
 			string externalStorageVolumePath = jc2.CallStatic<string>("GetExternalStoragePath", new object[] { currentActivity });
 			string internalStorageVolumePath = jc2.CallStatic<string>("GetInternalStoragePath", new object[] { currentActivity });
+			jc2.Dispose();
+			currentActivity.Dispose();
+			jc.Dispose();
 
 			string extondatapath = Path.Combine(externalStorageVolumePath, "savedata.db");
 			string internaldatapath = Path.Combine(internalStorageVolumePath, "savedata.db");

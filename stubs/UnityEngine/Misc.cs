@@ -58,6 +58,7 @@ namespace UnityEngine
 		}
 		public T GetStatic<T>(string fieldName) => throw new NotSupportedException();
 		public T CallStatic<T>(string methodName, params object[] args) => throw new NotSupportedException();
+		public void Dispose() { }
 	}
 
 	public class AndroidJavaClass : AndroidJavaObject
