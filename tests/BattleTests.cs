@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// The battle rules (job 4) and the chest popup (job 13) on the shared started game: the game's own
+// The battle rules and the chest popup on the shared started game: the game's own
 // prefabs and Init methods on a ground of our own far from the towers. Dispose puts back the account,
 // the floor and the units' registrations, and destroys what a test made.
 [Collection ("game")]
@@ -259,7 +259,7 @@ public class BattleTests : IDisposable {
 		Assert.Contains (near, gm.playerList.Values);
 	}
 
-	// Job 13: a soldier reaching the chest of a tenth tower (tower02) opens the reward popup.
+	// A soldier reaching the chest of a tenth tower (tower02) opens the reward popup.
 	[Fact]
 	public void ChestGivesDiamondsByFloorAndItsPopupClosesAfterFiveSeconds () {
 		ControlUITV page = UIControl.NowShowControlUITV;

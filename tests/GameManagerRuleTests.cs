@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The GameManager rules the jobs rest on, on the shared started game; every test puts back what it changes.
+// The GameManager rules the game rests on, on the shared started game; every test puts back what it changes.
 [Collection ("game")]
 public class GameManagerRuleTests {
 	readonly GameManager gm = GameManager.GetInstance ();

@@ -2,8 +2,9 @@ using System.IO;
 using System.Text.RegularExpressions;
 using Xunit;
 
-// One short test a job through the host program (the README's start command): jobs 1, 4, 5, 6, 7,
-// 10, 11, 12 and the music and effect sounds of job 15. Saves are made by a first short run, then seeded.
+// What the game does, through the host program (the README's start command): the start screen, the idle
+// battle, the lists, the leaderboard, the stats, the hero offer and the sounds. Saves are made by a first
+// short run, then seeded.
 public class JobTests {
 	static int Count (string text, string part) {
 		return Regex.Matches (text, Regex.Escape (part)).Count;
@@ -18,7 +19,7 @@ public class JobTests {
 		Assert.False (Directory.Exists (Path.Combine (dir, "tower")));
 	}
 
-	// Job 1's arrow key opens the game; job 4 on a fresh save named and past guide 01.
+	// An arrow key opens the game; the idle battle on a fresh save named and past guide 01.
 	[Fact]
 	public void IdleBattleClimbsEarnsCoinsAndSavesTheFloor () {
 		string dir = HostRun.NewSaveDir ();
@@ -40,7 +41,7 @@ public class JobTests {
 		Assert.Contains ("[sound] dead01", output);
 	}
 
-	// Jobs 7, 6, 5, 11 and 12 in one run at floor 10 with today's coins at the cap (no drops).
+	// Equipment, hero list, soldier list, leaderboard and stats in one run at floor 10 with today's coins at the cap (no drops).
 	[Fact]
 	public void ListsBuyAndUpgradeThenLeaderboardAndStatsShowTheResult () {
 		string dir = HostRun.Seeded ("UPDATE Account SET NickName='勇者', Guide=1, TowerNum=10, Coin=240, Diamond=130, TodayCoin=800, KillMonster=7",
@@ -85,7 +86,7 @@ public class JobTests {
 		Assert.Equal (10, Count (output, "[sound] buysuccess"));
 	}
 
-	// Job 7's cards after a restart: only owned hero gear shows its hero's label, unowned hero gear
+	// The equipment cards after a restart: only owned hero gear shows its hero's label, unowned hero gear
 	// its red tag, and a card reused for owned ordinary gear keeps no label of the gear it held first.
 	[Fact]
 	public void EquipmentCardsLabelOnlyOwnedHeroGear () {
@@ -97,7 +98,7 @@ public class JobTests {
 		Assert.Contains ("/des: 女武神生命+50%<color=#B50A14>(女武神专属)</color>\n", s);
 	}
 
-	// Job 10 past floor 50, and job 15's music of the water scenery. SendHeroUI.Refresh rolls 50%:
+	// The hero offer past floor 50, and the music of the water scenery. SendHeroUI.Refresh rolls 50%:
 	// the other branch opens the tree-man popup instead.
 	[Fact]
 	public void HeroOfferComesAfter60SecondsPastFloor50 () {

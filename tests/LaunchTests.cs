@@ -3,7 +3,7 @@ using System.IO;
 using System.Text.RegularExpressions;
 using Xunit;
 
-// Job 2, the launch, through the README's start command on a fresh save folder.
+// The launch through the README's start command on a fresh save folder.
 public class LaunchTests {
 	static string Status (string output) {
 		return Regex.Match (output, @"status: tower \d+, coins \d+, diamonds \d+").Value;

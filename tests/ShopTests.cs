@@ -7,7 +7,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Job 8 (shop, order re-check) and job 9 (tree-man summon). The billing stand-in answers unpaid; only
+// The shop (packs, order re-check) and the tree-man summon. The billing stand-in answers unpaid; only
 // this file's own AnswerNextPay / AnswerNextCheck / HandInOrder calls make an answer succeed.
 [Collection ("game")]
 public class ShopTests {

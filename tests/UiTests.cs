@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Issue #5: first-run naming (job 3), remote navigation, popup focus and guide 02 (job 14).
+// First-run naming, remote navigation, popup focus and guide 02.
 // Naming and guide 02 run the host program on their own saves; the rest uses the shared game and
 // gives the focus back to the page that had it.
 [Collection ("game")]
