@@ -46,10 +46,10 @@ public class CameraManager
 		}
 	}
 
-	public void RefreshPos(int x,bool rape)
+	public void RefreshPos(int x,bool instant)
 	{
-		targetpos = new Vector3((float)x, 0f, -11f);
-		if (rape)
+		targetpos = new Vector3(x, 0f, -11f);
+		if (instant)
 		{
 
 			transform.position = targetpos;

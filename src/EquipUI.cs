@@ -137,7 +137,7 @@ public class EquipUI : PanelBase
 	/// </summary>
 	public void RefreshTotal ()
 	{
-		normalcount.text = "普通装备数:" + GameManager.GetInstance ().GetNormalEuqipCount ();
+		normalcount.text = "普通装备数:" + GameManager.GetInstance ().GetNormalEquipCount ();
 		supercount.text = "专属装备数:" + GameManager.GetInstance ().GetSuperCount ();
 		if (SkillTotal.GetInstance ().playerhpupequip == 0) {
 			hp01.text = "生命+" + SkillTotal.GetInstance ().playerhpupequip + "%";

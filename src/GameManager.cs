@@ -15,7 +15,7 @@ public class GameManager {
 	public SaveData savedata = new SaveData ();
 	private SQLiteDB db = new SQLiteDB ();
 	private string saveData = "savedata.db";
-	public static string persistendatapath = string.Empty;
+	public static string persistentdatapath = string.Empty;
 	private int initplayercount = 1;
 	private int initherocount = 1;
 	public Dictionary<int, Player> playerList = new Dictionary<int, Player> ();
@@ -117,7 +117,7 @@ public class GameManager {
 
 	/// <summary>
 	/// Local tables load before the save, because the save loader seeds rows from roles, heroes,
-	/// ranks and name lists. InitTower runs before InitBejing, so the background check reads the
+	/// ranks and name lists. InitTower runs before InitBeijing, so the background check reads the
 	/// camera target set while the towers are built.
 	/// </summary>
 	public void Init(){
@@ -140,7 +140,7 @@ public class GameManager {
 			heroautoList.Add (h);
 		}
 		InitTower ();
-		InitBejing ();
+		InitBeijing ();
 		SkillTotal.GetInstance ().Refresh ();
 	}
 
@@ -339,7 +339,7 @@ public class GameManager {
 		}
 	}
 
-    private void InitBejing(){
+    private void InitBeijing(){
 		// At most one background is added per call. This happens when there is none, or when the
 		// last one is more than 40 behind the camera target. Backgrounds are spaced 721.5 apart
 		// and dropped once more than 750 behind.
@@ -388,7 +388,7 @@ public class GameManager {
 					}
 				}
 			}
-			InitBejing ();
+			InitBeijing ();
 			UpdateTowerNum (towernum);
 			// Stored as whole seconds since startup.
 			towertimecounting = (int)Time.realtimeSinceStartup;
@@ -719,7 +719,7 @@ public class GameManager {
 		return ta;
 	}
 	//是普通装备的激活数量
-	public int GetNormalEuqipCount(){
+	public int GetNormalEquipCount(){
 		int count = 0;
 		foreach (EquipSave es in savedata.equipsaves) {
 			EquipInfo info = GetEquip (es.id);
@@ -1415,8 +1415,8 @@ public class GameManager {
 			// The bundled save is copied only when none exists at the live path, so existing
 			// progress is never overwritten.
 			if(!File.Exists(path)){
-				if(persistendatapath != string.Empty){
-					System.IO.Directory.CreateDirectory (persistendatapath + "/tower/");
+				if(persistentdatapath != string.Empty){
+					System.IO.Directory.CreateDirectory (persistentdatapath + "/tower/");
 				}else{
 					System.IO.Directory.CreateDirectory (Application.persistentDataPath + "/tower/");
 				}
@@ -1569,7 +1569,7 @@ public class GameManager {
 	byte[] DatabaseData (string filename)
 	{
 		byte[] bytes = null;
-		string src = BundleDatePath (filename);
+		string src = BundleDataPath (filename);
 		WWW www = new WWW (src);
 		// Spins until the read completes, blocking the caller. Streaming assets are read through
 		// WWW because on Android they sit inside the package, where file APIs cannot reach them.
@@ -1577,7 +1577,7 @@ public class GameManager {
 		bytes = www.bytes;
 		return bytes;
 	}		
-	public string BundleDatePath (string filename)
+	public string BundleDataPath (string filename)
 	{
 		string src = string.Empty;
 		src = Path.Combine (Application.streamingAssetsPath, filename);
@@ -1587,8 +1587,8 @@ public class GameManager {
 
 	public string LiveDatabasePath (string filename)
 	{
-		if (persistendatapath != string.Empty) {
-			return persistendatapath + "/tower/" + filename;
+		if (persistentdatapath != string.Empty) {
+			return persistentdatapath + "/tower/" + filename;
 		}
 		return Application.persistentDataPath+ "/tower/" + filename;
 	}

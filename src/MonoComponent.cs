@@ -11,8 +11,8 @@ public class MonoComponent : BaseMono
     public System.Action OnFixedUpdate;
     public System.Action OnUpdate;
     public System.Action OnGizmos;
-    public Action BecameInvisble;
-    public System.Action<Collider2D> TriigerEnter2D;
+    public Action BecameInvisible;
+    public System.Action<Collider2D> TriggerEnter2D;
 
     public override void FixedUpdate()
     {
@@ -38,18 +38,18 @@ public class MonoComponent : BaseMono
     public override void OnTriggerEnter2D(Collider2D c)
     {
         base.OnTriggerEnter2D(c);
-        if (TriigerEnter2D != null)
+        if (TriggerEnter2D != null)
         {
-            TriigerEnter2D(c);
+            TriggerEnter2D(c);
         }
     }
 
     public override void OnBecameInvisible()
     {
         base.OnBecameInvisible();
-        if (this.BecameInvisble != null)
+        if (this.BecameInvisible != null)
         {
-            BecameInvisble();
+            BecameInvisible();
         }
     }
 

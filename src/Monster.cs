@@ -11,7 +11,7 @@ public class Monster : MonoBehaviour
 	public Tower  tower;
 	public int id;
 
-	private bool grouded;
+	private bool grounded;
 
 	public TotalAttribute attribute;
 
@@ -76,11 +76,11 @@ public class Monster : MonoBehaviour
 					rigidbody2D.isKinematic=false;
 					checkground=false;
 				}
-				grouded=true;
+				grounded=true;
 			}
 			else
 			{
-				grouded=false;
+				grounded=false;
 			}
 		}
 
@@ -173,7 +173,7 @@ public class Monster : MonoBehaviour
 		}
 		else
 		{
-			if (grouded)
+			if (grounded)
 			{
 				Jump();
 			}

@@ -26,12 +26,12 @@ public class Player : MonoBehaviour
 	
 	
 	
-	private bool climbe;
-	private Vector3 targetclimPos;
+	private bool climbing;
+	private Vector3 targetclimbPos;
 	
 	private TotalAttribute attribute;
 	
-	public bool grouded;
+	public bool grounded;
 	
 	int roleid;
 	private Vector3 dir=Vector3.right;
@@ -95,10 +95,10 @@ public class Player : MonoBehaviour
 		roleid=role.id;
 		attribute=new TotalAttribute();
 		// The same ratio multiplies hero speed, hp and attack.
-		float bonereadiusratio= SkillTotal.GetInstance().GetSuperBornValue(role.id);
-		attribute.speed=SkillTotal.GetInstance().GetFinalSpeed(role.basespeed*bonereadiusratio,type);
-		attribute.hp=attribute.maxhp=SkillTotal.GetInstance().GetFinalHP(role.basehp*role.lvupvalue*rolesave.lv*bonereadiusratio,type,roleid);
-		attribute.att=(long)(role.baseatt*role.lvupvalue*rolesave.lv*bonereadiusratio);
+		float superbornvalue= SkillTotal.GetInstance().GetSuperBornValue(role.id);
+		attribute.speed=SkillTotal.GetInstance().GetFinalSpeed(role.basespeed*superbornvalue,type);
+		attribute.hp=attribute.maxhp=SkillTotal.GetInstance().GetFinalHP(role.basehp*role.lvupvalue*rolesave.lv*superbornvalue,type,roleid);
+		attribute.att=(long)(role.baseatt*role.lvupvalue*rolesave.lv*superbornvalue);
 	}
 	
 	// Update is called once per frame
@@ -153,7 +153,7 @@ public class Player : MonoBehaviour
 		if (checkground)
 		{
 			// Climbing skips landing so the kinematic climb is not stopped by ground under it.
-			if (Physics2D.Raycast(transform.position,Vector2.up*-1,0.1f,mask) && !climbe)
+			if (Physics2D.Raycast(transform.position,Vector2.up*-1,0.1f,mask) && !climbing)
 			{
 				// 只有在落下的时候，才不清掉速度
 				if (rigidbody2D.velocity.y<0)
@@ -165,13 +165,13 @@ public class Player : MonoBehaviour
 				// Grounded only once not rising, so a jump leaving the floor is not cancelled.
 				if (rigidbody2D.velocity.y<=0)
 				{
-					grouded=true;
+					grounded=true;
 					checkground=false;
 				}
 			}
 			else
 			{
-				grouded=false;
+				grounded=false;
 				rigidbody2D.gravityScale=2;
 			}
 		}
@@ -179,17 +179,17 @@ public class Player : MonoBehaviour
 		if (attribute.hp<=0)
 			return;
 		
-		if (climbe)
+		if (climbing)
 		{
 			// Climbing goes 3.5 times speed upward versus 3 times speed walking.
 			transform.position += Vector3.up*Time.deltaTime*attribute.speed*3.5f;
-			if (transform.position.y>=targetclimPos.y )
+			if (transform.position.y>=targetclimbPos.y )
 			{
-				climbe=false;
+				climbing=false;
 				rigidbody2D.isKinematic=false;
 			}
 		}
-		else if (grouded)
+		else if (grounded)
 		{
 			transform.position += dir*Time.deltaTime*attribute.speed*3;
 		}
@@ -197,8 +197,8 @@ public class Player : MonoBehaviour
 	
 	public void ResetPos()
 	{
-		grouded =false;
-		climbe=false;
+		grounded =false;
+		climbing=false;
 		transform.localScale=Vector3.one;
 		checkground=true;
 		rigidbody2D.isKinematic=false;
@@ -307,9 +307,9 @@ public class Player : MonoBehaviour
 			//树人判断t特殊狗狗
 			if (type==PlayerType.TREE && attribute.maxhp==1)
 			{
-				attribute.hp=attribute.maxhp=SkillTotal.GetInstance().GetFianllDamage( monster.attribute.att,type,roleid)*55;
+				attribute.hp=attribute.maxhp=SkillTotal.GetInstance().GetFinalDamage( monster.attribute.att,type,roleid)*55;
 			}
-			attribute.hp-= SkillTotal.GetInstance().GetFianllDamage( monster.attribute.att,type,roleid);
+			attribute.hp-= SkillTotal.GetInstance().GetFinalDamage( monster.attribute.att,type,roleid);
 			
 			
 			if (slider)
@@ -346,8 +346,8 @@ public class Player : MonoBehaviour
 			{
 				if (targetdoor.type==DoorType.CLIMBE)
 				{
-					targetclimPos=targetdoor.targetTrans.position;
-					climbe=true;
+					targetclimbPos=targetdoor.targetTrans.position;
+					climbing=true;
 					rigidbody2D.isKinematic=true;
 				}
 				else
@@ -379,7 +379,7 @@ public class Player : MonoBehaviour
 		}
 		else if (collider.CompareTag("Jump"))
 		{
-			if (grouded)
+			if (grounded)
 			{
 				if (rigidbody2D.velocity.y>=0)
 				{

@@ -115,7 +115,7 @@ public class SkillTotal {
 	/// Trees take raw damage. Only non-hero, non-tree types are reduced by the playerdamagelow
 	/// percentage.
 	/// </summary>
-	public long GetFianllDamage(long damage,PlayerType type,int roleid){
+	public long GetFinalDamage(long damage,PlayerType type,int roleid){
 		if (type == PlayerType.Hero) {
 			if(Random.Range(0,100)<20&&roleid==5){
 				return (long)(damage*0.5f);

@@ -44,13 +44,13 @@ public class StartMenu : MonoBehaviour
 			currentActivity.Dispose();
 			jc.Dispose();
 
-			string extondatapath = Path.Combine(externalStorageVolumePath, "savedata.db");
+			string externaldatapath = Path.Combine(externalStorageVolumePath, "savedata.db");
 			string internaldatapath = Path.Combine(internalStorageVolumePath, "savedata.db");
-			Debug.Log("通过安卓获取外gamea部路径:" + extondatapath);
+			Debug.Log("通过安卓获取外gamea部路径:" + externaldatapath);
 			Debug.Log("通过安卓获取内部路径:" + internaldatapath);
 			// Only the internal path is kept; the paths with savedata.db are just logged. No
 			// trailing separator is added here.
-			GameManager.persistendatapath = internalStorageVolumePath;
+			GameManager.persistentdatapath = internalStorageVolumePath;
 		}
 		catch(Exception)
 		{

@@ -233,7 +233,7 @@ public class TVBtn : MonoBehaviour {
     /// <summary>
     /// The scroll arguments are accepted but not stored.
     /// </summary>
-    public void SetMyControlUITV(ControlUITV uitv, float scrollsiewintX, float scrollviewintY) {
+    public void SetMyControlUITV(ControlUITV uitv, float scrollviewintX, float scrollviewintY) {
         myControlUITV = uitv;
     }
 
