@@ -160,11 +160,11 @@ public class GameManager {
 			if (towernum % 10 == 8) {
 				towerpos = new Vector3 (-1f, 0.7f);
 				GameObject tw = Resources.Load ("tower02") as GameObject;
-				GameObject playertwoobj = GameObject.Instantiate (tw, towerpos, new Quaternion ()) as GameObject;
+				GameObject towerobj = GameObject.Instantiate (tw, towerpos, new Quaternion ()) as GameObject;
 				if (towerList.Count > 0) {
-					playertwoobj.transform.position = new Vector3( towerList [towerList.Count - 1].transform.position.x + 17.5f,0.7f);
+					towerobj.transform.position = new Vector3( towerList [towerList.Count - 1].transform.position.x + 17.5f,0.7f);
 				}
-				Tower p = playertwoobj.GetComponent<Tower> ();
+				Tower p = towerobj.GetComponent<Tower> ();
 				// When towernum ends in 8, only one tower is built, numbered towernum + 2. For
 				// example, towernum 38 builds tower 40, so floors ending in 0 get a tower of their
 				// own.
@@ -239,7 +239,7 @@ public class GameManager {
 			// last remaining piece. If none remain, no tower is added in this call.
 			if ((towernum + 1) % 50 == 1 && towerList.Count > 0) {
 				//加台阶
-				GameObject tejietai = Resources.Load( "connect01") as GameObject;
+				GameObject connect = Resources.Load( "connect01") as GameObject;
 				float nextstart = towerList [towerList.Count - 1].transform.position.x;
 				for (int i = dimianList.Count - 1; i >= 0; i--) {
 					if (dimianList [i].transform.position.x - nextstart > 27f) {
@@ -248,7 +248,7 @@ public class GameManager {
 					}
 				}
 				if (dimianList.Count > 0) {
-					GameObject newConnect = GameObject.Instantiate (tejietai, dimianList [dimianList.Count - 1].transform.position, new Quaternion ()) as GameObject;
+					GameObject newConnect = GameObject.Instantiate (connect, dimianList [dimianList.Count - 1].transform.position, new Quaternion ()) as GameObject;
 					dimianList.Add (newConnect);
 
 					GameObject tw = Resources.Load ("watertower") as GameObject;
@@ -345,14 +345,14 @@ public class GameManager {
 		// and dropped once more than 750 behind.
 		if (beijinglist.Count == 0 || beijinglist[beijinglist.Count-1].transform.position.x < CameraManager.GetInstance ().targetpos.x - 40) {
 			Vector3 pos = new Vector3 (-6f, 18.8f, 250f);
-			GameObject logo = Resources.Load ("beijing") as GameObject;
+			GameObject prefab = Resources.Load ("beijing") as GameObject;
 			if (beijinglist.Count == 0) {
-				GameObject in0 = GameObject.Instantiate (logo, pos, new Quaternion()) as GameObject;
-				beijinglist.Add (in0);
+				GameObject obj = GameObject.Instantiate (prefab, pos, new Quaternion()) as GameObject;
+				beijinglist.Add (obj);
 			} else {
-				GameObject in0 = GameObject.Instantiate (logo, pos, new Quaternion()) as GameObject;
-				in0.transform.position = beijinglist[beijinglist.Count-1].transform.position + Vector3.right*721.5f;
-				beijinglist.Add (in0);
+				GameObject obj = GameObject.Instantiate (prefab, pos, new Quaternion()) as GameObject;
+				obj.transform.position = beijinglist[beijinglist.Count-1].transform.position + Vector3.right*721.5f;
+				beijinglist.Add (obj);
 			}
 
             //删除层
@@ -454,7 +454,7 @@ public class GameManager {
 		if (towernum % 10 == 0) {
 			// All three floors of a tower ending in 0 get 4 or 5 monsters, since Random.Range's
 			// int maximum is exclusive. One more is added per 50 floors, so tower 110 gets 6 or 7.
-			int num = UnityEngine.Random.Range (4, 6)+(towernum - 1) / 50 * 1;
+			int num = UnityEngine.Random.Range (4, 6)+(towernum - 1) / 50;
 			i [0] = i [1] = i [2] = num;
 			return i;
 		}
@@ -554,10 +554,9 @@ public class GameManager {
 
     public TowerInfo GetTowerInfo(int towernum)
     {
-        int towerid = 0;
         // Tower info cycles through IDs 1–10, one ID per 10 floors, repeating every 100. Floors
         // 1–10 give 1, 95 gives 10 and 101 gives 1 again.
-        towerid = ((towernum-1) / 10)%10 + 1;
+        int towerid = ((towernum-1) / 10)%10 + 1;
         for (int i = 0; i < localdata.towers.Count; i++)
         {
             if (localdata.towers[i].id == towerid)
@@ -602,7 +601,7 @@ public class GameManager {
 
 			// Rounds the mark down to a multiple of 6, for example 67 to 66. The leftover floors
 			// then count toward the next refresh.
-			SetAiRefresh (towernum - (towernum) % 6);
+			SetAiRefresh (towernum - towernum % 6);
 			Debug.Log ("刷新竞技场排名成功");
 		}
 	}
@@ -835,7 +834,7 @@ public class GameManager {
 	public int getNextPlayerID(){
 		foreach (RoleSave rs in savedata.rolesaves) {
 			if (rs.lv == 0) {
-				return rs.id;;
+				return rs.id;
 			}
 		}
 		return 0;
@@ -849,13 +848,12 @@ public class GameManager {
 			Hero h = GetHero (savedata.herosaves [i].id);
 			// Unlock is judged by the stored account floor, not by the live towernum.
 			if (savedata.herosaves [i].lv == 0 && savedata.account.towernum >= h.unlocktower) {	
-				return savedata.herosaves [i].id;;
+				return savedata.herosaves [i].id;
 			}
 		}
 		for (int i = savedata.herosaves.Count-1 ; i >= 0; i--) {
-			Hero h = GetHero (savedata.herosaves [i].id);
 			if (savedata.herosaves [i].lv > 0) {		
-				return savedata.herosaves [i].id;;
+				return savedata.herosaves [i].id;
 			}
 		}
 		return 1;
@@ -868,7 +866,7 @@ public class GameManager {
 		for (int i = savedata.herosaves.Count-1 ; i >= 0; i--) {
 			Hero h = GetHero (savedata.herosaves [i].id);
 			if (savedata.herosaves [i].lv == 0 && savedata.account.towernum >= h.unlocktower) {	
-				return savedata.herosaves [i].id;;
+				return savedata.herosaves [i].id;
 			}
 		}
 		return 0;
@@ -1242,8 +1240,7 @@ public class GameManager {
     public void InitLocalDB(){
 		string dbname = "data.db";
 		byte[] readdata = DatabaseData (dbname);
-		string writeDBPath = LiveDatabasePath (dbname);
-		dbname = writeDBPath;
+		dbname = LiveDatabasePath (dbname);
 		// If the bundled table cannot be read, nothing is loaded. If opening the stream fails, the
 		// error is only logged and loading still runs.
 		if (null != readdata) {
@@ -1282,22 +1279,22 @@ public class GameManager {
 		r01.Release ();
 		r01 = new SQLiteQuery (db, "SELECT * FROM Hero"+" ORDER BY ID");
 		while (r01.Step()) {
-			Hero role = new Hero ();
-			role.id = r01.GetInteger ("ID");
-			role.name = r01.GetString ("Name");
-			role.des = r01.GetString ("Des");
-			role.skilldes = r01.GetString ("SkillDes");
-			role.star = r01.GetInteger ("Star");
-			role.basehp = r01.GetInteger ("BaseHp");
-			role.baseatt = r01.GetInteger ("BaseAtt");
-			role.basespeed = (float)r01.GetDouble ("BaseSpeed");
-			role.baseduration = (float)r01.GetDouble ("BaseDuration");
-			role.buycost = r01.GetInteger ("BuyCost");
-			role.lvupvalue = (float)r01.GetDouble ("LvUpValue");
-			role.unlocktower = r01.GetInteger ("UnlockTower");
-			role.skill = (Skill)r01.GetInteger ("SkillID");
-			role.skillvalue = (float)r01.GetDouble ("Skillvalue");
-			localdata.heros.Add (role);
+			Hero hero = new Hero ();
+			hero.id = r01.GetInteger ("ID");
+			hero.name = r01.GetString ("Name");
+			hero.des = r01.GetString ("Des");
+			hero.skilldes = r01.GetString ("SkillDes");
+			hero.star = r01.GetInteger ("Star");
+			hero.basehp = r01.GetInteger ("BaseHp");
+			hero.baseatt = r01.GetInteger ("BaseAtt");
+			hero.basespeed = (float)r01.GetDouble ("BaseSpeed");
+			hero.baseduration = (float)r01.GetDouble ("BaseDuration");
+			hero.buycost = r01.GetInteger ("BuyCost");
+			hero.lvupvalue = (float)r01.GetDouble ("LvUpValue");
+			hero.unlocktower = r01.GetInteger ("UnlockTower");
+			hero.skill = (Skill)r01.GetInteger ("SkillID");
+			hero.skillvalue = (float)r01.GetDouble ("Skillvalue");
+			localdata.heros.Add (hero);
 		}
 		r01.Release ();
 		r01 = new SQLiteQuery (db, "SELECT * FROM Monster");
@@ -1335,53 +1332,53 @@ public class GameManager {
 		r01.Release ();
 		r01 = new SQLiteQuery (db, "SELECT * FROM Equip");
 		while (r01.Step()) {
-			EquipInfo role = new EquipInfo ();
-			role.id = r01.GetInteger ("ID");
-			role.name = r01.GetString ("Name");
-			role.icon = r01.GetInteger ("Icon");
-			role.paytype =(PayType) r01.GetInteger ("CostType");
-			role.cost = r01.GetInteger ("Cost");
-			role.targetHero = r01.GetInteger ("TargetHero");
-			role.skill = (Skill)r01.GetInteger ("Skill");
+			EquipInfo equip = new EquipInfo ();
+			equip.id = r01.GetInteger ("ID");
+			equip.name = r01.GetString ("Name");
+			equip.icon = r01.GetInteger ("Icon");
+			equip.paytype =(PayType) r01.GetInteger ("CostType");
+			equip.cost = r01.GetInteger ("Cost");
+			equip.targetHero = r01.GetInteger ("TargetHero");
+			equip.skill = (Skill)r01.GetInteger ("Skill");
 			// Turns the literal \n stored in the table into a line break.
-			role.des = r01.GetString ("Des").Replace ("\\n", "\n");
-			role.value = (float)r01.GetDouble ("Value");
-			role.value2 = r01.GetInteger ("Value2");
-			role.star = r01.GetInteger ("Star");
-			localdata.equips.Add (role);
+			equip.des = r01.GetString ("Des").Replace ("\\n", "\n");
+			equip.value = (float)r01.GetDouble ("Value");
+			equip.value2 = r01.GetInteger ("Value2");
+			equip.star = r01.GetInteger ("Star");
+			localdata.equips.Add (equip);
 		}
 		r01.Release ();
 		r01 = new SQLiteQuery (db, "SELECT * FROM TowerRule");
 		while (r01.Step()) {
-			TowerRule role = new TowerRule ();
-			role.targetnum = r01.GetInteger ("TargetNum");
+			TowerRule rule = new TowerRule ();
+			rule.targetnum = r01.GetInteger ("TargetNum");
 			string s = r01.GetString ("Floor1Num");
 			string[] ss = s.Split (',');
-			role.floor1numx1 = int.Parse(ss[0]);
-			role.floor1numx2 = int.Parse(ss[1]);
-			string ss2 = r01.GetString ("Floor2Num");
-			string[] ss3 = ss2.Split (',');
-			role.floor2numx1 = int.Parse(ss3[0]);
-			role.floor2numx2 = int.Parse(ss3[1]);
+			rule.floor1numx1 = int.Parse(ss[0]);
+			rule.floor1numx2 = int.Parse(ss[1]);
+			s = r01.GetString ("Floor2Num");
+			ss = s.Split (',');
+			rule.floor2numx1 = int.Parse(ss[0]);
+			rule.floor2numx2 = int.Parse(ss[1]);
 			// Column names must match the table exactly as written.
-			string ss4 = r01.GetString ("Fllor3Num");
-			string[] ss5 = ss4.Split (',');
-			role.floor3numx1 = int.Parse(ss5[0]);
-			role.floor3numx2 = int.Parse(ss5[1]);
-			string ss6 = r01.GetString ("Fllor4Num");
-			string[] ss7 = ss6.Split (',');
-			role.floor4numx1 = int.Parse(ss7[0]);
-			role.floor4numx2 = int.Parse(ss7[1]);
-			string ss8 = r01.GetString ("Fllor5Num");
-			string[] ss9 = ss8.Split (',');
-			role.floor5numx1 = int.Parse(ss9[0]);
-			role.floor5numx2 = int.Parse(ss9[1]);
-			string ss10 = r01.GetString ("Fllor6Num");
-			string[] ss11 = ss10.Split (',');
-			role.floor6numx1 = int.Parse(ss11[0]);
-			role.floor6numx2 = int.Parse(ss11[1]);
-			role.refreshtime = (float)r01.GetDouble ("RefreshTime");
-			localdata.towerrules.Add (role);
+			s = r01.GetString ("Fllor3Num");
+			ss = s.Split (',');
+			rule.floor3numx1 = int.Parse(ss[0]);
+			rule.floor3numx2 = int.Parse(ss[1]);
+			s = r01.GetString ("Fllor4Num");
+			ss = s.Split (',');
+			rule.floor4numx1 = int.Parse(ss[0]);
+			rule.floor4numx2 = int.Parse(ss[1]);
+			s = r01.GetString ("Fllor5Num");
+			ss = s.Split (',');
+			rule.floor5numx1 = int.Parse(ss[0]);
+			rule.floor5numx2 = int.Parse(ss[1]);
+			s = r01.GetString ("Fllor6Num");
+			ss = s.Split (',');
+			rule.floor6numx1 = int.Parse(ss[0]);
+			rule.floor6numx2 = int.Parse(ss[1]);
+			rule.refreshtime = (float)r01.GetDouble ("RefreshTime");
+			localdata.towerrules.Add (rule);
 		}
 		r01.Release ();
 		r01 = new SQLiteQuery (db, "SELECT * FROM NickName");
@@ -1568,21 +1565,16 @@ public class GameManager {
 
 	byte[] DatabaseData (string filename)
 	{
-		byte[] bytes = null;
 		string src = BundleDataPath (filename);
 		WWW www = new WWW (src);
 		// Spins until the read completes, blocking the caller. Streaming assets are read through
 		// WWW because on Android they sit inside the package, where file APIs cannot reach them.
 		while(!www.isDone){}
-		bytes = www.bytes;
-		return bytes;
+		return www.bytes;
 	}		
 	public string BundleDataPath (string filename)
 	{
-		string src = string.Empty;
-		src = Path.Combine (Application.streamingAssetsPath, filename);
-		
-		return src;
+		return Path.Combine (Application.streamingAssetsPath, filename);
 	}
 
 	public string LiveDatabasePath (string filename)
