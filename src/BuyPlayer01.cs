@@ -40,7 +40,7 @@ public class BuyPlayer01 : PanelBase
 			obj.transform.SetParent(target);
 			obj.transform.localScale = Vector3.one;
 			
-			obj.transform.localPosition = (Vector3.zero) + ((i%2==1)?(Vector3.right*360):(Vector3.right*-150))+ Vector3.down*(int)(i/2)*136;
+			obj.transform.localPosition = ((i%2==1)?(Vector3.right*360):(Vector3.right*-150))+ Vector3.down*(i/2)*136;
 			
 			playerinfoUI ui = new playerinfoUI();
 			ui.Init(obj.transform, GameManager.GetInstance().localdata.roles[i]);

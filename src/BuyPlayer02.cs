@@ -62,8 +62,6 @@ public class BuyPlayer02 : PanelBase
 	}
 	
 	private void ChooseForce(int btnIndex){ 
-		int curindex=btnIndex ;	
-	
 		if(btnIndex <=0){
 			rect.content.localPosition = new Vector2 (129, 0);
 			targetY=0;

@@ -40,7 +40,7 @@ public class EquipUI : PanelBase
 		// panel.
 		MonoComponent mc = transform.gameObject.AddComponent<MonoComponent> ();
 		mc.OnFixedUpdate = FixedUpdate;
-		GameObject objec = Resources.Load ("UI/equipinfo") as GameObject;
+		GameObject prefab = Resources.Load ("UI/equipinfo") as GameObject;
 		Transform content = transform.FindChild ("playerlist/list");
 		ControlUITV control = transform.GetComponent<ControlUITV> ();
 		control.YCount = Mathf.CeilToInt (GameManager.GetInstance ().localdata.equips.Count / 2f);
@@ -49,7 +49,7 @@ public class EquipUI : PanelBase
 		// last slot stays null so the two-column grid is complete.
 		control.buttons = new TVBtn[GameManager.GetInstance ().localdata.equips.Count + (GameManager.GetInstance ().localdata.equips.Count % 2 == 0 ? 0 : 1)];
 		for (int i=0; i<GameManager.GetInstance().localdata.equips.Count; i++) {
-			GameObject go = UnityEngine.Object.Instantiate (objec) as GameObject;
+			GameObject go = UnityEngine.Object.Instantiate (prefab) as GameObject;
 			go.transform.SetParent (content);
 			go.transform.localScale = Vector3.one;
 			// The z value is reset to 0 after parenting so the row lies flat in the list.

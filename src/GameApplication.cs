@@ -30,15 +30,15 @@ public class GameApplication : MonoBehaviour {
         // Baseline for the change check in Update; only a differing coin value triggers a save.
         lastcoinsave = GameManager.GetInstance().savedata.account.coin;
         //登录时间
-        System.DateTime TryParseDate;
+        System.DateTime logindate;
         // An unparsable or empty login date counts as a first opening, the same as a new calendar
         // day.
-        bool ittried = System.DateTime.TryParse(GameManager.GetInstance().savedata.account.logindate, out TryParseDate);
+        bool parsed = System.DateTime.TryParse(GameManager.GetInstance().savedata.account.logindate, out logindate);
         bool isFirstOpen = false;
-        if (!ittried) {
+        if (!parsed) {
             isFirstOpen = true;
         } // 是否第一天打开游戏 表示签到
-        else if (System.DateTime.Now.Date != TryParseDate.Date) {
+        else if (System.DateTime.Now.Date != logindate.Date) {
             isFirstOpen = true;
         }
         if (isFirstOpen) {

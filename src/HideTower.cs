@@ -19,13 +19,13 @@ public class HideTower : MonoBehaviour {
 		{
 			// Fades fully out in one second at rate 1 per second; hasplayer is never cleared here,
 			// so it stays hidden once entered.
-			alph-=Time.deltaTime*1;
+			alph-=Time.deltaTime;
 			if (alph<0)
 				alph=0;
 		}
 		else
 		{
-			alph+=Time.deltaTime*1;
+			alph+=Time.deltaTime;
 			if (alph>1)
 				alph=1;
 		}

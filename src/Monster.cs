@@ -105,7 +105,7 @@ public class Monster : MonoBehaviour
 		{
 			attribute.hp=attribute.maxhp;
 		}
-		slider.SetValue((float)attribute.hp/(float)attribute.maxhp);
+		slider.SetValue((float)attribute.hp/attribute.maxhp);
 	}
 
 	IEnumerator Dead()
@@ -180,7 +180,7 @@ public class Monster : MonoBehaviour
 		}
 		// Skipped on death because the slider was already destroyed in Dead.
 		if (slider)
-			slider.SetValue((float)attribute.hp/(float)attribute.maxhp);
+			slider.SetValue((float)attribute.hp/attribute.maxhp);
 		return false;
 	}
 
@@ -189,6 +189,6 @@ public class Monster : MonoBehaviour
 		checkground=true;
 		rigidbody2D.gravityScale=2;
 		rigidbody2D.velocity=new Vector2(0,0);
-		rigidbody2D.AddForce(new Vector2(0f,(4f)),ForceMode2D.Impulse);	
+		rigidbody2D.AddForce(new Vector2(0f,4f),ForceMode2D.Impulse);	
 	}
 }

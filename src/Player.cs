@@ -133,7 +133,7 @@ public class Player : MonoBehaviour
 		// A small upward velocity keeps the ground check from reading a landing on the first step.
 		rigidbody2D.velocity=new Vector2(0,0.001f);
 		// Knockback pushes opposite to the facing set by localScale.x.
-		rigidbody2D.AddForce(new Vector2((transform.localScale.x<0?4f:-4f),(4f)),ForceMode2D.Impulse);	
+		rigidbody2D.AddForce(new Vector2(transform.localScale.x<0?4f:-4f,4f),ForceMode2D.Impulse);	
 	}
 	
 	void Jump()
@@ -313,7 +313,7 @@ public class Player : MonoBehaviour
 			
 			
 			if (slider)
-				slider.SetValue((float)attribute.hp/(float)attribute.maxhp);
+				slider.SetValue((float)attribute.hp/attribute.maxhp);
 			
 			
 			// The monster is damaged even if this hit kills the player; knockback only when both

@@ -73,7 +73,7 @@ public class SendHeroUI : PanelBase {
 		// Kept for ClickBuy, which assumes Refresh has returned true at least once.
 		hero = GameManager.GetInstance().GetHero(heroid);
 		
-		costText.text= GameManager.GetInstance ().GetChsNum(hero.buycost)+string.Empty;
+		costText.text= GameManager.GetInstance ().GetChsNum(hero.buycost);
 		hpText.text = "生命"+Mathf.FloorToInt(hero.basehp*hero.lvupvalue);
 		attText.text = "攻击"+Mathf.FloorToInt(hero.baseatt*hero.lvupvalue);
 		speedText.text = "移动速度"+hero.basespeed;
@@ -102,7 +102,7 @@ public class SendHeroUI : PanelBase {
 		starsObj [0].transform.parent.localPosition = new Vector3 (50-14*(hero.star-1), -28);
 		
 		EquipInfo equip = GameManager.GetInstance().GetHeroEquip(heroid);
-		equipicon.sprite = GameManager.GetInstance().GetSprite("uiTex/equip/icon/equip"+(equip.icon));
+		equipicon.sprite = GameManager.GetInstance().GetSprite("uiTex/equip/icon/equip"+equip.icon);
 		equipicon.SetNativeSize();
 		equipname.text = equip.name;
 		equipdes.text = equip.des;

@@ -81,7 +81,7 @@ public class StartMenu : MonoBehaviour
             Application.LoadLevel("main");
 		}
 
-		if (Input.GetKeyDown(key: KeyCode.Escape))
+		if (Input.GetKeyDown(KeyCode.Escape))
 		{
 			Application.Quit();
 		}

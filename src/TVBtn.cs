@@ -226,8 +226,7 @@ public class TVBtn : MonoBehaviour {
     }
     // UITV中按钮的x,y位置关系
     public int[] GetBtnIndex() {
-        int[] a = new int[] {IndexX,IndexY };
-        return a;
+        return new int[] {IndexX,IndexY };
     }
 
     /// <summary>
@@ -242,7 +241,6 @@ public class TVBtn : MonoBehaviour {
     /// </summary>
     public bool openChoosePanel() {
         // Always returns false.
-        bool a = false;
         setChooseUIActive(true);
         // "choosep" is shown and the two sprite children hidden; CloseChoosePanel reverses exactly
         // these toggles.
@@ -261,7 +259,7 @@ public class TVBtn : MonoBehaviour {
             transform.FindChild("NOChoosePanel").gameObject.SetActive(false);
         }
 
-        return a;
+        return false;
     }
 
 

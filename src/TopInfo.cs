@@ -45,7 +45,6 @@ public class TopInfo
 			// Colours and background only change on rows with a rank text.
 			if (rankText)
 			{
-				Text pt = rankText;
 				numText.color = nameText.color = rankText.color = new Color(1, 0.9098039f, 0.6156863f);
 				transform.FindChild("Image").GetComponent<Image>().sprite = GameManager.GetInstance().GetSprite("uiTex/top/ui_phb_pmk1");
 				
@@ -55,7 +54,6 @@ public class TopInfo
 		{
 			if (rankText)
 			{
-				Text pt = rankText;		
 				numText.color = nameText.color = rankText.color = new Color(0.95686275f, 0.7647059f, 0.105882354f);
 
 				transform.FindChild("Image").GetComponent<Image>().sprite = GameManager.GetInstance().GetSprite("uiTex/top/ui_phb_pmk2");

@@ -18,26 +18,20 @@ public class Tower : MonoBehaviour {
         // monsterPos index 0..2 follows that order.
         Transform floor1 = transform.FindChild("floor1");
         List<Transform> list0 = new List<Transform>();
-        int i = 0;
         foreach (Transform child in floor1) {
             list0.Add(child);
-            i++;
         }
         monsterPos.Add(list0);
         Transform floor2 = transform.FindChild("floor2");
         List<Transform> list1 = new List<Transform>();
-        i = 0;
         foreach (Transform child in floor2) {
             list1.Add(child);
-            i++;
         }
         monsterPos.Add(list1);
         Transform floor3 = transform.FindChild("floor3");
         List<Transform> list2 = new List<Transform>();
-        i = 0;
         foreach (Transform child in floor3) {
             list2.Add(child);
-            i++;
         }
         monsterPos.Add(list2);
     }
@@ -76,7 +70,7 @@ public class Tower : MonoBehaviour {
 			// Even towers move the exit and move03 to the player's start position, offset by
 			// (-0.6, 0.7) for the exit.
 			if (towernum % 2 == 0) {
-				open.transform.position = GameManager.GetInstance ().initPlayerPos+new Vector3(-0.6f,0.7f);
+				open.position = GameManager.GetInstance ().initPlayerPos+new Vector3(-0.6f,0.7f);
 				transform.FindChild ("move/move03").position = GameManager.GetInstance ().initPlayerPos;
 			}
 		}
@@ -158,7 +152,7 @@ public class Tower : MonoBehaviour {
     {
         MonsterInfo info = GameManager.GetInstance().GetMonsterInfo(id);
         
-        GameObject monster = (GameObject)Resources.Load("monster0" + id) as GameObject;
+        GameObject monster = Resources.Load("monster0" + id) as GameObject;
         GameObject go = (GameObject)Instantiate(monster, vec, default(Quaternion));
 		go.transform.localScale = new Vector3 ((left?-1:1),1,1);
 		Monster m = go.GetComponent<Monster>();
@@ -201,10 +195,9 @@ public class Tower : MonoBehaviour {
 	void UpdateMonster(bool left ,Vector3 vec,int i,int id)
     {
         // Reuses slot i so the record keeps its original position and id for later respawns.
-        int iId = id;
-        MonsterInfo info = GameManager.GetInstance().GetMonsterInfo(iId);
+        MonsterInfo info = GameManager.GetInstance().GetMonsterInfo(id);
 
-        GameObject monster = (GameObject)Resources.Load("monster0" + iId) as GameObject;
+        GameObject monster = Resources.Load("monster0" + id) as GameObject;
         GameObject go = (GameObject)Instantiate(monster, vec, default(Quaternion));
 		go.transform.localScale = new Vector3 ((left?-1:1),1,1);
 		Monster m = go.GetComponent<Monster>();
@@ -220,19 +213,19 @@ public class Tower : MonoBehaviour {
 
 
 	void FixedUpdate () {
-		bool isB = false;
+		bool respawning = false;
 		// Respawning runs only while the player has not passed this tower; odd towers also keep
 		// respawning when the numbers are equal.
 		if (towernum % 2 == 0) {
 			if (towernum > GameManager.GetInstance ().towernum) {
-				isB = true;
+				respawning = true;
 			}
 		} else {
 			if (towernum >= GameManager.GetInstance ().towernum) {
-				isB = true;
+				respawning = true;
 			}
 		}
-		if(isB){
+		if(respawning){
             //重生怪物
             for (int i=0;i<monsterList.Count ;i++ ) {
 				if (monsterList [i].monster == null) {

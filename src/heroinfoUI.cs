@@ -71,7 +71,7 @@ public class heroinfoUI : PanelBase {
         bool noticeshow = true;
         if (rolesave.lv == 0) {
 
-            costText.text = GameManager.GetInstance().GetChsNum(role.buycost) + string.Empty;
+            costText.text = GameManager.GetInstance().GetChsNum(role.buycost);
             if (GameManager.GetInstance().savedata.account.diamond < role.buycost) {
                 costText.color = Color.red;
             } else {
@@ -101,7 +101,7 @@ public class heroinfoUI : PanelBase {
             }
         } else if (rolesave.lv < 5) {
 
-            costText.text = GameManager.GetInstance().GetChsNum(role.buycost) + string.Empty;
+            costText.text = GameManager.GetInstance().GetChsNum(role.buycost);
             if (GameManager.GetInstance().savedata.account.diamond < role.buycost) {
                 costText.color = Color.red;
             } else {

@@ -76,7 +76,7 @@ public class playerinfoUI : PanelBase
         bool hasBuy = true;
         if (rolesave.lv == 0)
         {
-            costText.text = GameManager.GetInstance().GetChsNum(role.buycost) + "";
+            costText.text = GameManager.GetInstance().GetChsNum(role.buycost);
             if (GameManager.GetInstance().savedata.account.coin < role.buycost)
             {
                 costText.color = Color.red;
@@ -119,7 +119,7 @@ public class playerinfoUI : PanelBase
         }
         else if (lv < 3)
         {
-            costText.text = GameManager.GetInstance().GetChsNum(role.buycost) + "";
+            costText.text = GameManager.GetInstance().GetChsNum(role.buycost);
             if (GameManager.GetInstance().savedata.account.coin < role.buycost)
             {
                 costText.color = Color.red;
