@@ -202,107 +202,107 @@ public class SkillTotal {
 		playerspeedupequip=herospeedupequip=0;
 		foreach (EquipSave es in GameManager.GetInstance().savedata.equipsaves) {
 			if(es.lv>0){
-				EquipInfo h=GameManager.GetInstance().GetEquip (es.id);
-				if(h.targetHero!=0){
+				EquipInfo equip=GameManager.GetInstance().GetEquip (es.id);
+				if(equip.targetHero!=0){
 					// Targeted stat boosts need the target hero owned. Superborn, per-hero, relive
 					// and duration entries are recorded regardless.
-					bool isHave=GameManager.GetInstance ().GetHeroSave(h.targetHero).lv>0;
-					switch (h.skill) {
+					bool isHave=GameManager.GetInstance ().GetHeroSave(equip.targetHero).lv>0;
+					switch (equip.skill) {
 					case Skill.SUPERBORN:
-						herosuperbornDic.Add(h.targetHero,h.value);
+						herosuperbornDic.Add(equip.targetHero,equip.value);
 						break;
 					case Skill.ALLATTANDHPUP:
 						if(isHave){
-							playerattup+=(int)h.value;
-							heroattup+=(int)h.value;
-							playerhpup+=(int)h.value;
-							herohpup+=(int)h.value;
-							playerattupequip+=(int)h.value;
-							playerhpupequip+=(int)h.value;
-							heroattupequip+=(int)h.value;
-							herohpupequip+=(int)h.value;
+							playerattup+=(int)equip.value;
+							heroattup+=(int)equip.value;
+							playerhpup+=(int)equip.value;
+							herohpup+=(int)equip.value;
+							playerattupequip+=(int)equip.value;
+							playerhpupequip+=(int)equip.value;
+							heroattupequip+=(int)equip.value;
+							herohpupequip+=(int)equip.value;
 						}
 						break;
 					case Skill.HEROATTUP:
 						if(isHave){
-							heroattup+=(int)h.value;
-							heroattupequip+=(int)h.value;
+							heroattup+=(int)equip.value;
+							heroattupequip+=(int)equip.value;
 						}
 						break;
 					case Skill.HEROHP:
 						if(isHave){
-							herohpup+=(int)h.value;
-							herohpupequip+=(int)h.value;
+							herohpup+=(int)equip.value;
+							herohpupequip+=(int)equip.value;
 						}
 						break;
 					case Skill.HEROHPANDATTSUPER:
 					// Dictionary.Add throws on a duplicate key, so at most one equipment of each
 					// of these kinds may target the same hero per refresh. This also holds at 188,
 					// 219, 222 and 228.
-					heroattDic.Add(h.targetHero,(int)h.value);
-					herohpDic.Add(h.targetHero,(int)h.value);
+					heroattDic.Add(equip.targetHero,(int)equip.value);
+					herohpDic.Add(equip.targetHero,(int)equip.value);
 						break;
 					case Skill.HEROATTSUPER:
-						heroattDic.Add(h.targetHero,(int)h.value);
+						heroattDic.Add(equip.targetHero,(int)equip.value);
 						break;
 					case Skill.HEROHPSUPER:
-						herohpDic.Add(h.targetHero,(int)h.value);
+						herohpDic.Add(equip.targetHero,(int)equip.value);
 						break;
 					case Skill.HERORELIVE:
-						reliveherolist.Add(h.targetHero);
+						reliveherolist.Add(equip.targetHero);
 						break;
 					case Skill.DURATIONDOWN:
-						durationDic.Add(h.targetHero,(int)h.value);
+						durationDic.Add(equip.targetHero,(int)equip.value);
 						break;
 					}
 
 				}else{
-				switch (h.skill) {
+				switch (equip.skill) {
 				case Skill.PLAYERATTUP:
-					playerattup+=(int)h.value;
-					playerattupequip+=(int)h.value;
-					playerattadd+=h.value2;
+					playerattup+=(int)equip.value;
+					playerattupequip+=(int)equip.value;
+					playerattadd+=equip.value2;
 					break;
 				case Skill.HEROATTUP:
-					heroattup+=(int)h.value;
-					heroattupequip+=(int)h.value;
-					heroattadd+=h.value2;
+					heroattup+=(int)equip.value;
+					heroattupequip+=(int)equip.value;
+					heroattadd+=equip.value2;
 					break;
 				case Skill.ALLATTUP:
-					allattup+=(int)h.value;
+					allattup+=(int)equip.value;
 					// An all-attack boost is counted in both the player and hero equipment totals.
-					playerattupequip+=(int)h.value;
-					heroattupequip+=(int)h.value;
-					allattadd+=h.value2;
+					playerattupequip+=(int)equip.value;
+					heroattupequip+=(int)equip.value;
+					allattadd+=equip.value2;
 					break;
 				case Skill.PLAYERHP:
-					playerhpup+=(int)h.value;
-					playerhpupequip+=(int)h.value;
-					playerhpadd+=h.value2;
+					playerhpup+=(int)equip.value;
+					playerhpupequip+=(int)equip.value;
+					playerhpadd+=equip.value2;
 					break;
 				case Skill.HEROHP:
-					herohpup+=(int)h.value;
-					herohpupequip+=(int)h.value;
-					herohpadd+=h.value2;
+					herohpup+=(int)equip.value;
+					herohpupequip+=(int)equip.value;
+					herohpadd+=equip.value2;
 					break;
 				case Skill.ALLHP:
-					allhpup+=(int)h.value;
-					playerhpupequip+=(int)h.value;
-					herohpupequip+=(int)h.value;
-					allhpadd+=h.value2;
+					allhpup+=(int)equip.value;
+					playerhpupequip+=(int)equip.value;
+					herohpupequip+=(int)equip.value;
+					allhpadd+=equip.value2;
 					break;
 				case Skill.PLAYERSPEED:
-					playerspeedup+=h.value;
-					playerspeedupequip+=h.value;
+					playerspeedup+=equip.value;
+					playerspeedupequip+=equip.value;
 					break;
 				case Skill.HEROSPEED:
-					herospeedup+=h.value;
-					herospeedupequip+=h.value;
+					herospeedup+=equip.value;
+					herospeedupequip+=equip.value;
 					break;
 				case Skill.ALLSPEED:
-					allspeedup+=h.value;
-					playerspeedupequip+=h.value;
-					herospeedupequip+=h.value;
+					allspeedup+=equip.value;
+					playerspeedupequip+=equip.value;
+					herospeedupequip+=equip.value;
 					break;
 				}
 				}
