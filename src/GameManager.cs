@@ -178,12 +178,12 @@ public class GameManager {
 				// sceneries. It is skipped on the first build because nothing is placed yet.
 				if ((towernum + 1) % 50 == 1 && towerList.Count > 0) {
 					//add new dimian
-					GameObject dibanobj = Resources.Load ("connect02") as GameObject;
+					GameObject connect = Resources.Load ("connect02") as GameObject;
 					// Offsets from the parent of the last tower. At a multiple of 100 the previous
 					// 50 floors were built from watertower instances, whose towers sit under a
 					// prefab root.
-					GameObject dibanobj01 = GameObject.Instantiate (dibanobj, towerList[towerList.Count-1].transform.parent.position + Vector3.right*81.54f, new Quaternion ()) as GameObject;
-					dimianList.Add (dibanobj01);
+					GameObject connectobj = GameObject.Instantiate (connect, towerList[towerList.Count-1].transform.parent.position + Vector3.right*81.54f, new Quaternion ()) as GameObject;
+					dimianList.Add (connectobj);
 
 					for (int i = 0; i < 2; i++) {
 						GameObject towerobj = GameObject.Instantiate (tw, towerpos + Vector3.right *11.5f*i, new Quaternion ()) as GameObject;
@@ -225,13 +225,13 @@ public class GameManager {
 				}
 			}
 			//add new dimian
-			GameObject dibanobjj = Resources.Load ("dimian") as GameObject;
+			GameObject dimian = Resources.Load ("dimian") as GameObject;
 			towerpos = new Vector3 (0f, -4f);
-			GameObject dibanobj0 = GameObject.Instantiate (dibanobjj, towerpos, new Quaternion ()) as GameObject;
+			GameObject dimianobj = GameObject.Instantiate (dimian, towerpos, new Quaternion ()) as GameObject;
 			if (dimianList.Count > 0) {
-				dibanobj0.transform.position = dimianList [dimianList.Count - 1].transform.position + Vector3.right*26.31f;
+				dimianobj.transform.position = dimianList [dimianList.Count - 1].transform.position + Vector3.right*26.31f;
 			}
-			dimianList.Add (dibanobj0);
+			dimianList.Add (dimianobj);
 		} else{
 			Vector3 towerpos = new Vector3 (-42.2f, -4f);
 			// In style 2 this fires at towernum 50, 150 and so on. First, ground pieces lying more
