@@ -8,11 +8,11 @@ public class BaseMono: MonoBehaviour{
 	/// 是否使用Time.time //Time.realtimeSinceStartup
 	/// </summary>
 	/// true使用Time.realtimeSinceStartup
-	public void IsTimeGetTime(bool _isTimeScale){
+	public void IsTimeGetTime(bool _isRealtime){
 
 		// True stamps the wall-clock start, ignoring timeScale; false resets an accumulator that
 		// IsTimeTrigger advances by deltaTime.
-		if (_isTimeScale) {
+		if (_isRealtime) {
 			releaseTime = Time.realtimeSinceStartup;
 		} else {
 			releaseTime = 0;
@@ -23,9 +23,9 @@ public class BaseMono: MonoBehaviour{
 	/// Determines whether this instance is Time trigger.
 	/// </summary>
 	/// <returns><c>true</c> if this instance is Time trigger; otherwise, <c>false</c>.</returns>
-	public bool IsTimeTrigger(bool _isTimeScale,float time){
+	public bool IsTimeTrigger(bool _isRealtime,float time){
 
-		if (_isTimeScale) {
+		if (_isRealtime) {
 			// Wall-clock mode compares elapsed real time; scaled mode adds deltaTime on each call,
 			// so it only advances when called every frame.
 			if (Time.realtimeSinceStartup - releaseTime >= time) {
